@@ -150,7 +150,7 @@ namespace TimeRecorder
             row.CreateCells(dtGridList);
             // Values must follow dtGridList's column order: device, chip/bib, time, type. GPI
             // events show "GPI" instead of a bib.
-            row.SetValues(new object[] { transaction.DeviceID, transaction.EventType == EventType.GPI ? "GPI" : transaction.BibTag, transaction.Time.ToString(TIME_FORMAT_MILLI, CultureInfo.InvariantCulture), description });
+            row.SetValues(new object[] { transaction.DeviceID, transaction.EventType == EventType.Gpio ? "GPI" : transaction.BibTag, transaction.Time.ToString(TIME_FORMAT_MILLI, CultureInfo.InvariantCulture), description });
             // The row is stored before the transaction is queued, so the consumer's indexer lookup
             // in fillTransactionsInGrid always finds it.
             ListDataTableRows.AddOrUpdate(transaction.TUID, row, (a, b) => row);
@@ -179,7 +179,7 @@ namespace TimeRecorder
                         foreach (var row in rowsToAddNow)
                             dtGridList.Rows.Insert(0, row);
                         if (lastTrans != null)
-                            lblLastRead.Text = $"Last: {(lastTrans.EventType == EventType.GPI ? "GPI" : lastTrans.BibTag)}, {lastTrans.Time.ToString(TIME_FORMAT_MILLI, CultureInfo.InvariantCulture)}, {lastTrans.DeviceID}";
+                            lblLastRead.Text = $"Last: {(lastTrans.EventType == EventType.Gpio ? "GPI" : lastTrans.BibTag)}, {lastTrans.Time.ToString(TIME_FORMAT_MILLI, CultureInfo.InvariantCulture)}, {lastTrans.DeviceID}";
                     });
                 }
             }
@@ -358,6 +358,27 @@ namespace TimeRecorder
             if (ManualTimes.Any(t => !t.Value.Bib.HasValue && !t.Value.Time.HasValue))
                 return;
             addEmptyManualTimesRow();
+        }
+
+        /// <summary>
+        /// Space stamps the first manual time (lowest sequence number) that has no time yet. The
+        /// key press is suppressed, so no space is typed into the bib cell.
+        /// </summary>
+        private void MainForm_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode != Keys.Space)
+            {
+                return;
+            }
+            e.SuppressKeyPress = true;
+            var manualTime = ManualTimes.Values.Where(t => !t.Time.HasValue).OrderBy(t => t.SequenceNumber).FirstOrDefault();
+            if (manualTime == null || !ManualTimeGridRows.TryGetValue(manualTime.SequenceNumber, out DataGridViewRow row))
+            {
+                return;
+            }
+            manualTime.Time = DateTime.Now;
+            addOrUpdateManualTimeRow(manualTime);
+            manualTimeEdited(row, manualTime);
         }
         /// <summary>
         /// Blank manual row first, then the offer to resend failed times. Old times are cleared
@@ -542,7 +563,9 @@ namespace TimeRecorder
                 return;
             }
             var row = dtGridManualTimes.Rows[dtGridManualTimes.CurrentCell.RowIndex];
-            dtGridManualTimes.CurrentCell = row.Cells[dtManualChipBibColumn.Index];
+            // Mono raises SelectionChanged even when the current cell is set to itself.
+            if (dtGridManualTimes.CurrentCell != row.Cells[dtManualChipBibColumn.Index])
+                dtGridManualTimes.CurrentCell = row.Cells[dtManualChipBibColumn.Index];
             dtGridManualTimes.BeginEdit(false);
         }
 
@@ -678,13 +701,13 @@ namespace TimeRecorder
                         continue;
                     }
                     var timeSinceLastActivity = DateTime.Now - sl.Value.LastActivity;
-                    if (timeSinceLastActivity > sl.Value.StatusTimeout * 3)
+                    if (timeSinceLastActivity > TimeSpan.FromTicks(sl.Value.StatusTimeout.Value.Ticks * 3))
                     {
                         dg.DefaultCellStyle.BackColor = Color.OrangeRed;
                         dg.DefaultCellStyle.ForeColor = Color.White;
                         continue;
                     }
-                    if (timeSinceLastActivity > sl.Value.StatusTimeout * 2)
+                    if (timeSinceLastActivity > TimeSpan.FromTicks(sl.Value.StatusTimeout.Value.Ticks * 2))
                     {
                         dg.DefaultCellStyle.BackColor = Color.DarkSalmon;
                         dg.DefaultCellStyle.ForeColor = Color.White;

@@ -288,6 +288,8 @@ namespace TimeRecorder.ChipCheck
                 }
                 lblData.Text = "Checking " + bib + "...";
             });
+            if (string.IsNullOrWhiteSpace(bib))
+                return;
             try
             {
 
@@ -377,7 +379,7 @@ namespace TimeRecorder.ChipCheck
                 string text = local ? "LOCAL\r\n" : "";
                 text += $"Bib: {cont.Startnummer}\r\n";
                 // Empty entries are dropped, so "A;B;" is shown as "A,B".
-                text += "Chip: " + string.Join(",", cont.Chips.Split(';', StringSplitOptions.RemoveEmptyEntries)) + "\r\n";
+                text += "Chip: " + string.Join(",", cont.Chips.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)) + "\r\n";
                 text += "Name: " + cont.Utover!.NavnFormatert + "\r\n";
                 text += "Club/Team: " + cont.KlubbTeamFormatert + "\r\n";
                 var stateColor = System.Drawing.Color.LightGreen;

@@ -91,7 +91,7 @@ namespace TimeRecorder.ChronoTrack
             {
                 using (HttpClient wc = new HttpClient())
                 {
-                    var stream = await wc.GetAsync("http://controllers.example:5050/GetChronoTrackControllers");
+                    var stream = await wc.GetAsync(Properties.Settings.Default.ChronoTrackControllersUrl);
                     if (stream == null)
                     {
                         throw new Exception("Could not get ChronotrackControllers");

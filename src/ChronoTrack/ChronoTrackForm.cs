@@ -5,7 +5,6 @@ using TimeRecorder.Classes;
 using TimeRecorder.Properties;
 using Color = System.Drawing.Color;
 using System.Collections.Generic;
-using TimeRecorder.Files;
 using WindowsFirewallHelper;
 using System.Linq;
 
@@ -59,7 +58,7 @@ namespace TimeRecorder.ChronoTrack
                     {
                         // Adding a rule needs an elevated process, so the button is offered only
                         // then.
-                        if (Environment.IsPrivilegedProcess)
+                        if (new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent()).IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator))
                         {
                             doControlAction(() =>
                             {

@@ -84,7 +84,7 @@ namespace TimeRecorder.Classes
                         using (var client = new System.Net.WebClient())
                         {
                             var data = JsonSerializer.Deserialize<List<RegisterDeviceReply>>(client.DownloadString(
-                                "http://ws2.timing-registry.example:5050/Registerdevice"));
+                                Properties.Settings.Default.RegisterDeviceUrl));
                             // Only the first entry is used. An empty list throws and is logged
                             // like any other failure.
                             deviceID = data[0].deviceid;

@@ -13,5 +13,6 @@ namespace TimeRecorder.Classes
         Status = 4,
         Disconnected = 5,
         Shooting = 6,
+        Passive = 7,
     }
 }

@@ -92,7 +92,7 @@ namespace TimeRecorder.Classes
 				{
 					logger.Error(ex);
 					// Waits 5 to 9 whole seconds before retrying.
-					Thread.Sleep(5000 + (Random.Shared.Next() % 5)*1000);
+					Thread.Sleep(5000 + (new Random().Next() % 5)*1000);
 				}
 			}
 		}

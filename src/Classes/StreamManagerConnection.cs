@@ -125,7 +125,7 @@ namespace TimeRecorder.Classes
                     }
 
                     ConnectionChanged?.Invoke(this, new TEventArgs<bool>(false));
-                    Thread.Sleep((5 + (Random.Shared.Next() % 5)) * 1000);
+                    Thread.Sleep((5 + (new Random().Next() % 5)) * 1000);
                 }
             }
         }

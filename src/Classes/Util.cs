@@ -1,6 +1,5 @@
 using TimeRecorder.ChronoTrack;
 using TimeRecorder.MyLaps;
-using PelvaNor.Ubidium.API.Information;
 using System;
 using System.Linq;
 using System.Collections.Generic;

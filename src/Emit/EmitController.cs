@@ -382,8 +382,8 @@ namespace TimeRecorder.Emit
             {
                 var client = getOrCreateTcpConnection(emitSettings);
                 var bytes = new byte[client.Available];
-                client.GetStream().ReadExactly(bytes, 0, bytes.Length);
-                return Encoding.ASCII.GetString(bytes);
+                int read = bytes.Length > 0 ? client.GetStream().Read(bytes, 0, bytes.Length) : 0;
+                return Encoding.ASCII.GetString(bytes, 0, read);
             }
         }
 

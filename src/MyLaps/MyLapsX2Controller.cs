@@ -3,6 +3,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using TimeRecorder.Classes;
 using TimeRecorder.Controls;
+using log4net;
+using MyLaps.X2.Sdk;
+using System.Reflection;
 
 namespace TimeRecorder.MyLaps
 {
@@ -82,5 +85,64 @@ namespace TimeRecorder.MyLaps
         public uint LoopID { get; internal set; }
         public DateTime TimeUTC { get; internal set; }
         public uint Tag { get; internal set; }
+    }
+
+    /// <summary>
+    /// Connects to an X2 server through the X2 SDK and passes on its loops and passings. The events
+    /// are raised on the SDK's thread, except StateChanged from Connect and Disconnect.
+    /// </summary>
+    public class MyLapsX2Controller
+    {
+        private static readonly ILog logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
+
+        private readonly X2Connection connection = new X2Connection();
+        private string server;
+
+        public event EventHandler StateChanged;
+        public event EventHandler<TEventArgs<MyLapsX2Loop>> Loop;
+        public event EventHandler<TEventArgs<MyLapsX2Pass>> Pass;
+
+        public MyLapsX2Controller()
+        {
+            connection.StateChanged += Connection_StateChanged;
+            connection.LoopReceived += (s, e) => Loop?.Invoke(this, new TEventArgs<MyLapsX2Loop>(new MyLapsX2Loop { ID = e.Id, Name = e.Name }));
+            connection.PassingReceived += (s, e) => Pass?.Invoke(this, new TEventArgs<MyLapsX2Pass>(new MyLapsX2Pass { LoopID = e.LoopId, TimeUTC = e.TimeUtc, Tag = e.Transponder }));
+        }
+
+        public bool Disconnected => connection.State == X2ConnectionState.Disconnected;
+
+        /// <summary>
+        /// The connection state as shown to the user.
+        /// </summary>
+        public string Status
+        {
+            get
+            {
+                switch (connection.State)
+                {
+                    case X2ConnectionState.Connecting: return "Connecting to " + server + "...";
+                    case X2ConnectionState.Connected: return "Connected to " + server;
+                    default: return connection.Error == null ? "Disconnected" : "Disconnected: " + connection.Error;
+                }
+            }
+        }
+
+        /// <param name="server">"host:port"</param>
+        public void Connect(string server)
+        {
+            this.server = server;
+            connection.Connect(server);
+        }
+
+        public void Disconnect()
+        {
+            connection.Disconnect();
+        }
+
+        private void Connection_StateChanged(object sender, EventArgs e)
+        {
+            logger.Info("MYLAPS X2: " + Status);
+            StateChanged?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

@@ -112,9 +112,9 @@ namespace TimeRecorder.Ubidium
                 // If we haven't heard from the box in twice the status interval, reconnect
                 await Task.Delay(statusInterval);
 
-                if ((DateTime.Now - lastStatusTime) > (statusInterval * 2))
+                if ((DateTime.Now - lastStatusTime) > TimeSpan.FromTicks(statusInterval.Ticks * 2))
                 {
-                    updateStatusText($"No status messages for {(statusInterval * 2).TotalSeconds} seconds. Disconnecting...");
+                    updateStatusText($"No status messages for {TimeSpan.FromTicks(statusInterval.Ticks * 2).TotalSeconds} seconds. Disconnecting...");
 
                     await doClose();
 

@@ -1,0 +1,65 @@
+using System.Reflection;
+using TimeRecorder.Classes;
+
+namespace TimeRecorder.Tests
+{
+    public class ManualTimeTests
+    {
+        private readonly List<Transaction> sent = new List<Transaction>();
+        private readonly MainForm form;
+
+        public ManualTimeTests()
+        {
+            TestEnvironment.Prepare();
+            var recorder = new Recorder();
+            recorder.NewTransaction += (s, e) => sent.Add(e.Data);
+            form = new MainForm(recorder);
+            Call("addEmptyManualTimesRow");
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void SpaceAndBibInEitherOrderSendOneTransaction(bool spaceFirst)
+        {
+            if (spaceFirst) PressSpace();
+            EnterBib(0, "12");
+            if (!spaceFirst) PressSpace();
+
+            var transaction = Assert.Single(sent);
+            Assert.Equal("12", transaction.BibTag);
+            Assert.Equal(TransactionSourceType.Manual, transaction.TransactionSourceType);
+            Assert.True(Grid.Rows[0].Cells[1].ReadOnly);
+            // The sent row stays, and one empty row waits for the next time.
+            Assert.Equal(2, Grid.Rows.Count);
+        }
+
+        [Theory]
+        [InlineData("0")]
+        [InlineData("abc")]
+        public void BibOfZeroOrTextClearsTheBib(string bib)
+        {
+            EnterBib(0, "12");
+            EnterBib(0, bib);
+            PressSpace();
+
+            Assert.Empty(sent);
+            Assert.Null(Grid.Rows[0].Cells[1].Value);
+        }
+
+        private DataGridView Grid => (DataGridView)typeof(MainForm).GetField("dtGridManualTimes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+
+        private void PressSpace() => Call("MainForm_KeyDown", form, new KeyEventArgs(Keys.Space));
+
+        private void EnterBib(int row, string bib)
+        {
+            Grid.CurrentCell = Grid.Rows[row].Cells[1];
+            Grid.BeginEdit(true);
+            Grid.EditingControl.Text = bib;
+            Grid.EndEdit();
+        }
+
+        private void Call(string method, params object[] args) =>
+            typeof(MainForm).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
+    }
+}
