@@ -58,6 +58,8 @@ namespace TimeRecorder.Tests
             Assert.NotEqual("", Settings.Default.APIKEY);
             Assert.Equal(new[] { "Today", "Next week" }, this.form.loadedEvents.Select(x => x.Navn));
             Assert.Contains("Next week", Settings.Default.ChipTestEvents);
+            // The first event shown is the one selected.
+            Assert.Equal(1, Settings.Default.ChipTestLastEvent);
 
             Field<ComboBox>("cbEvent").SelectedIndex = 1;
             Assert.Equal(2, Settings.Default.ChipTestLastEvent);
@@ -78,7 +80,7 @@ namespace TimeRecorder.Tests
         {
             Settings.Default.ChipTestEvents = JsonTools.Serialize(new List<Arrangement> { new Arrangement { UID = 5, Navn = "Cached" } });
             Open("stale-key", "No access, please login.");
-            Assert.True(SpinWait.SpinUntil(() => this.form.loadedEvents != null, 5000));
+            Assert.True(SpinWait.SpinUntil(() => Settings.Default.ChipTestLastEvent == 5, 5000));
             Assert.Equal("Cached", this.form.loadedEvents.Single().Navn);
         }
 

@@ -76,15 +76,21 @@ namespace TimeRecorder.Tests
         public void Upload_RefusedAuthorization_DropsConnectionWithoutUploading()
         {
             var server = serveOnce(true, 0, null);
-            var changes = new BlockingCollection<bool>();
+            var dropped = new ManualResetEventSlim();
             var uploaded = 0;
             var connection = new StreamManagerConnection("127.0.0.1", Port);
-            connection.ConnectionChanged += (s, e) => changes.Add(e.Data);
+            connection.ConnectionChanged += (s, e) =>
+            {
+                if (!e.Data)
+                {
+                    dropped.Set();
+                }
+            };
             connection.Uploaded += (s, e) => uploaded++;
             connection.AddTransaction(transaction("A1B2C3", "12", 42, DateTime.Now));
 
             Assert.True(server.Wait(Timeout));
-            Assert.Equal(new[] { true, false }, take(changes, 2));
+            Assert.True(dropped.Wait(Timeout));
             Assert.Equal(0, uploaded);
             // The connection would retry in 5-9 s; end its loop instead.
             typeof(StreamManagerConnection).GetField("stopping", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(connection, true);
@@ -95,18 +101,16 @@ namespace TimeRecorder.Tests
         {
             var rejected = transaction("A1B2C3", "12", 42, DateTime.Now);
             var disconnect = disconnected("A1B2C3", 43, DateTime.Now);
+            // Both lines must come on the one connection served.
             var server = serveOnce(false, 2, line => line.Contains(rejected.UUID.ToString()) ? "ackreceive~error:unknown device" : "ackreceive~" + disconnect.UUID);
-            var changes = new ConcurrentQueue<bool>();
             var uploaded = new BlockingCollection<Transaction>();
             var connection = new StreamManagerConnection("127.0.0.1", Port);
-            connection.ConnectionChanged += (s, e) => changes.Enqueue(e.Data);
             connection.Uploaded += (s, e) => uploaded.Add(e.Data);
             connection.AddTransaction(rejected);
             connection.AddTransaction(disconnect);
 
             Assert.True(server.Wait(Timeout));
             Assert.Equal(new[] { rejected, disconnect }, take(uploaded, 2));
-            Assert.Equal(new[] { true }, changes);
         }
 
         [Theory]

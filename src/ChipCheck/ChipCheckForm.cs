@@ -97,15 +97,17 @@ namespace TimeRecorder.ChipCheck
             }
             doControlAction(() => { cbEvent.SelectedValueChanged += cbEvent_SelectedValueChanged; });
             // Reselects the event saved from the previous session, if it is still in the loaded
-            // list. The handler is attached again first, so eventUID and the contestant label
-            // follow the selection.
-            var ev = loadedEvents?.FirstOrDefault(x => x.UID == Properties.Settings.Default.ChipTestLastEvent);
+            // list, else keeps the first. Selecting the index already shown raises no event, so
+            // the handler is called too, and eventUID and the contestant label follow the
+            // selection.
+            var ev = loadedEvents?.FirstOrDefault(x => x.UID == Properties.Settings.Default.ChipTestLastEvent) ?? loadedEvents?.FirstOrDefault();
             if (ev != null)
             {
                 doControlAction(() =>
                 {
                     var index = cbEvent.Items.IndexOf(ev);
                     cbEvent.SelectedIndex = index;
+                    cbEvent_SelectedValueChanged(cbEvent, EventArgs.Empty);
                 });
             }
         }
