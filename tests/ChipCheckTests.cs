@@ -80,7 +80,9 @@ namespace TimeRecorder.Tests
         {
             Settings.Default.ChipTestEvents = JsonTools.Serialize(new List<Arrangement> { new Arrangement { UID = 5, Navn = "Cached" } });
             Open("stale-key", "No access, please login.");
-            Assert.True(SpinWait.SpinUntil(() => Settings.Default.ChipTestLastEvent == 5, 5000));
+            // The label is set last, after the selected event is saved.
+            Assert.True(SpinWait.SpinUntil(() => Text("lbllocalContestants") == "Not downloaded", 5000));
+            Assert.Equal(5, Settings.Default.ChipTestLastEvent);
             Assert.Equal("Cached", this.form.loadedEvents.Single().Navn);
         }
 

@@ -3,7 +3,7 @@ using TimeRecorder.Classes;
 
 namespace TimeRecorder.Tests
 {
-    public class ManualTimeTests
+    public class ManualTimeTests : IDisposable
     {
         private readonly List<Transaction> sent = new List<Transaction>();
         private readonly MainForm form;
@@ -15,6 +15,11 @@ namespace TimeRecorder.Tests
             recorder.NewTransaction += (s, e) => sent.Add(e.Data);
             form = new MainForm(recorder);
             Call("addEmptyManualTimesRow");
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
         }
 
         [Theory]

@@ -10,6 +10,9 @@ namespace TimeRecorder.Tests
     {
         public static string Prepare()
         {
+            // The program's loops (clock, uploads, listeners) keep pool threads for good; with
+            // enough threads each test's own tasks start at once.
+            ThreadPool.SetMinThreads(64, 64);
             var folder = Path.Combine(Path.GetTempPath(), "timerecorder-tests", Guid.NewGuid().ToString("N"));
             Properties.Settings.Default.ApplicationDataFolder = folder;
             Properties.Settings.Default.PrimarySmsHostname = "127.0.0.1";

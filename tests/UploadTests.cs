@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -24,7 +25,6 @@ namespace TimeRecorder.Tests
     {
         private const string Seed = "0123456789abcdef0123456789abcdef01234567";
         private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
-        private static bool fileDaoStarted;
 
         private readonly string folder = TestEnvironment.Prepare();
         private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -118,7 +118,7 @@ namespace TimeRecorder.Tests
         [InlineData("not-hex", "C0FFEE")] // anything else is replaced by a registered one
         public async Task DeviceId_ComesFromFileOrRegistration(string inFile, string expected)
         {
-            Task.Run(() => answerHttpOnce("[{\"deviceid\":\"C0FFEE\",\"devicedescription\":\"test\",\"tuidcounter\":0}]"));
+            _ = Task.Run(() => answerHttpOnce("[{\"deviceid\":\"C0FFEE\",\"devicedescription\":\"test\",\"tuidcounter\":0}]"));
             Settings.Default.RegisterDeviceUrl = $"http://127.0.0.1:{Port}/Registerdevice";
             var file = Path.Combine(folder, "deviceid");
             File.WriteAllText(file, inFile + "\r\n");
@@ -133,33 +133,14 @@ namespace TimeRecorder.Tests
         {
             var acked = transaction("A1B2C3", "12", 42, DateTime.Now);
             var open = transaction("A1B2C3", "7", 43, DateTime.Now);
-            FileDAO.Instance.AddTransaction(acked);
-            FileDAO.Instance.AddTransaction(open);
-            FileDAO.Instance.TransactionDone(acked);
-            if (!fileDaoStarted)
+            // The lines FileDAO's writer appends: each transaction, then the UUID of each acked one.
+            // (The writer's own loop is not started here: its thread can keep Mono from exiting.)
+            File.WriteAllLines(Path.Combine(folder, "transactions.data"), new[]
             {
-                fileDaoStarted = true;
-                FileDAO.Instance.Start();
-            }
-
-            // The journal is written on FileDAO's own thread; the file is shared only between passes.
-            var file = Path.Combine(folder, "transactions.data");
-            int lineCount()
-            {
-                try
-                {
-                    return File.ReadAllLines(file).Length;
-                }
-                catch (IOException)
-                {
-                    return 0;
-                }
-            }
-            var deadline = DateTime.Now + Timeout;
-            while (lineCount() < 3 && DateTime.Now < deadline)
-            {
-                Thread.Sleep(100);
-            }
+                JsonSerializer.Serialize(acked),
+                JsonSerializer.Serialize(open),
+                JsonSerializer.Serialize(acked.UUID),
+            });
 
             Assert.Equal(new[] { open.UUID }, FileDAO.Instance.Load().Select(t => t.UUID));
         }
