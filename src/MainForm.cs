@@ -380,6 +380,20 @@ namespace TimeRecorder
             addOrUpdateManualTimeRow(manualTime);
             manualTimeEdited(row, manualTime);
         }
+
+        /// <summary>
+        /// Hands Space to MainForm_KeyDown also while the bib cell is being edited: Mono's grid
+        /// keeps that key for its editing control, so the form's KeyPreview never sees it.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            if (keyData != Keys.Space)
+            {
+                return base.ProcessCmdKey(ref msg, keyData);
+            }
+            MainForm_KeyDown(this, new KeyEventArgs(keyData));
+            return true;
+        }
         /// <summary>
         /// Blank manual row first, then the offer to resend failed times. Old times are cleared
         /// whichever answer is given, and FileDAO starts only afterwards.

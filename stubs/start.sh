@@ -18,5 +18,6 @@ $servers streammanager 4000 '<stream-manager-id>' '<stream-manager-password>' > 
 $servers registry 5050 stubs/Servers/controllers.json > run/registry.log 2>&1 &
 $servers emit 7000 "$@" > run/emit.log 2>&1 &
 trap 'kill $(jobs -p) 2>/dev/null' EXIT
+export XENVIRONMENT="$PWD/stubs/Xresources"
 cd run
 ip netns exec tr xvfb-run -a mono "$exe"

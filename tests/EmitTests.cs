@@ -46,6 +46,8 @@ namespace TimeRecorder.Tests
             var reading = controller.StartReading(cancellation.Token, settings, message => local.Enqueue(message));
             using (var unit = await listener.AcceptTcpClientAsync())
             {
+                // Mono accepts it non-blocking: ReadLine would throw before /SC arrives, not wait.
+                unit.Client.Blocking = true;
                 var stream = unit.GetStream();
                 // The second passing is split over two writes, so the reader must keep the tail.
                 foreach (var part in new[] { "\u0002ST;1001;10:00:00.000;ECU;5;0\r\n\u0002TG;1001;10:00:01.250;111;5\r\n\u0002TG;1001;10:00", ":02.500;222;5\r\n" })

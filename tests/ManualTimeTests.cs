@@ -28,13 +28,16 @@ namespace TimeRecorder.Tests
         public void SpaceAndBibInEitherOrderSendOneTransaction(bool spaceFirst)
         {
             if (spaceFirst) PressSpace();
-            EnterBib(0, "12");
+            TypeBib(0, "12");
+            // Space pressed while the bib cell is still being edited stamps the time too.
             if (!spaceFirst) PressSpace();
+            Grid.EndEdit();
 
             var transaction = Assert.Single(sent);
             Assert.Equal("12", transaction.BibTag);
             Assert.Equal(TransactionSourceType.Manual, transaction.TransactionSourceType);
             Assert.True(Grid.Rows[0].Cells[1].ReadOnly);
+            Assert.Equal("12", Grid.Rows[0].Cells[1].Value);
             // The sent row stays, and one empty row waits for the next time.
             Assert.Equal(2, Grid.Rows.Count);
         }
@@ -54,13 +57,23 @@ namespace TimeRecorder.Tests
 
         private DataGridView Grid => (DataGridView)typeof(MainForm).GetField("dtGridManualTimes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 
-        private void PressSpace() => Call("MainForm_KeyDown", form, new KeyEventArgs(Keys.Space));
+        /// <summary>A key press as the message loop hands it to the focused control: WM_KEYDOWN.</summary>
+        private void PressSpace()
+        {
+            var msg = Message.Create(IntPtr.Zero, 0x100, (IntPtr)Keys.Space, IntPtr.Zero);
+            ((Control)Grid.EditingControl ?? Grid).PreProcessMessage(ref msg);
+        }
 
-        private void EnterBib(int row, string bib)
+        private void TypeBib(int row, string bib)
         {
             Grid.CurrentCell = Grid.Rows[row].Cells[1];
             Grid.BeginEdit(true);
             Grid.EditingControl.Text = bib;
+        }
+
+        private void EnterBib(int row, string bib)
+        {
+            TypeBib(row, bib);
             Grid.EndEdit();
         }
 

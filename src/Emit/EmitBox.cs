@@ -201,7 +201,8 @@ namespace TimeRecorder.Emit
         }
 
         /// <summary>
-        /// Runs the action on the UI thread. Does nothing once the box is disposed (Clear
+        /// Queues the action on the UI thread without waiting for it, so a reading thread never
+        /// blocks on a UI thread that has stopped. Does nothing once the box is disposed (Clear
         /// disposes it while reading may still report).
         /// </summary>
         private void doControlAction(Action action)
@@ -214,7 +215,7 @@ namespace TimeRecorder.Emit
             {
                 try
                 {
-                    this.Invoke(action);
+                    this.BeginInvoke(action);
                 }
                 catch
                 {
