@@ -400,6 +400,7 @@ namespace TimeRecorder
         /// </summary>
         private void MainForm_Shown(object sender, EventArgs e)
         {
+            if (Exiting) { return; }
             showHideMyLapsX2();
             addEmptyManualTimesRow();
             var transactions = Recorder.LoadOldTimes();
