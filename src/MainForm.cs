@@ -218,7 +218,7 @@ namespace TimeRecorder
             // .Result blocks the calling thread, here the UI thread during Load, until the id is
             // known.
             Util.Instance.DeviceID = DeviceIDHelper.Instance.GetDeviceId().Result;
-            setLabelText(lblDeviceID, "DeviceId: " + Util.Instance.DeviceID.ToUpper());
+            setLabelText(lblDeviceID, "DeviceId: " + Util.Instance.DeviceID?.ToUpper());
             callback(Util.Instance.DeviceID);
         }
 
@@ -528,16 +528,19 @@ namespace TimeRecorder
                 row.CreateCells(dtGridSummary);
                 row.SetValues(new object[] { line.DeviceID, line.LastRead, line.Count, line.Unique, line.SyncedPrimary, line.LastActivity.ToString(TIME_FORMAT) + " " + line.Status });
                 // The row's values are set before it is added on the UI thread. Later updates
-                // change the stored row in place.
+                // change the stored row in place, also on the UI thread.
                 doControlAction(() => dtGridSummary.Rows.Add(row));
                 SummaryTableRows.AddOrUpdate(line.DeviceID, row, (k, v) => row);
                 return;
             }
-            row.SetValues(new object[] { line.DeviceID, line.LastRead, line.Count, line.Unique, line.SyncedPrimary, line.LastActivity.ToString(TIME_FORMAT) + " " + line.Status });
-            // Every update resets the row to white, so a device that reads again loses its quiet
-            // colour until the next timer tick finds it quiet.
-            row.DefaultCellStyle.BackColor = Color.White;
-            row.DefaultCellStyle.ForeColor = line.Disconnected ? Color.DarkRed : Color.Black;
+            doControlAction(() =>
+            {
+                row.SetValues(new object[] { line.DeviceID, line.LastRead, line.Count, line.Unique, line.SyncedPrimary, line.LastActivity.ToString(TIME_FORMAT) + " " + line.Status });
+                // Every update resets the row to white, so a device that reads again loses its quiet
+                // colour until the next timer tick finds it quiet.
+                row.DefaultCellStyle.BackColor = Color.White;
+                row.DefaultCellStyle.ForeColor = line.Disconnected ? Color.DarkRed : Color.Black;
+            });
         }
 
 

@@ -82,7 +82,7 @@ namespace TimeRecorder
             // 
             nmPrimarySMSPort.Font = new Font("Segoe UI", 14F);
             nmPrimarySMSPort.Location = new Point(504, 7);
-            nmPrimarySMSPort.Maximum = new decimal(new int[] { 65536, 0, 0, 0 });
+            nmPrimarySMSPort.Maximum = new decimal(new int[] { 65535, 0, 0, 0 });
             nmPrimarySMSPort.Name = "nmPrimarySMSPort";
             nmPrimarySMSPort.Size = new Size(120, 32);
             nmPrimarySMSPort.TabIndex = 4;

@@ -11,7 +11,8 @@ namespace TimeRecorder.Tests
 {
     /// <summary>
     /// Drives ChipCheckForm against the event API stand-in, whose data file is a temporary copy of
-    /// the one below. The form is never shown, so its handlers and labels run on the test thread.
+    /// the one below. The form is never shown; its handle is made on the test thread, which plays
+    /// the UI thread.
     /// </summary>
     public class ChipCheckTests : IDisposable
     {
@@ -81,7 +82,7 @@ namespace TimeRecorder.Tests
             Settings.Default.ChipTestEvents = JsonTools.Serialize(new List<Arrangement> { new Arrangement { UID = 5, Navn = "Cached" } });
             Open("stale-key", "No access, please login.");
             // The label is set last, after the selected event is saved.
-            Assert.True(SpinWait.SpinUntil(() => Text("lbllocalContestants") == "Not downloaded", 5000));
+            Assert.True(Until(() => Text("lbllocalContestants") == "Not downloaded", 5000));
             Assert.Equal(5, Settings.Default.ChipTestLastEvent);
             Assert.Equal("Cached", this.form.loadedEvents.Single().Navn);
         }
@@ -122,7 +123,7 @@ namespace TimeRecorder.Tests
             Call("btnAssignChip_Click", null, EventArgs.Empty);
             Assert.Contains("\"Chips\": \"7777777\"", File.ReadAllText(this.dataFile));
             // The form checks the chip again after 3 s.
-            Assert.True(SpinWait.SpinUntil(() => Text("lblData").StartsWith("Bib: 9\r\nChip: 7777777\r\n"), 6000), Text("lblData"));
+            Assert.True(Until(() => Text("lblData").StartsWith("Bib: 9\r\nChip: 7777777\r\n"), 6000), Text("lblData"));
         }
 
         [Fact]
@@ -146,7 +147,20 @@ namespace TimeRecorder.Tests
         {
             Settings.Default.APIKEY = apiKey;
             this.form = new ChipCheckForm();
-            Assert.True(SpinWait.SpinUntil(() => Text("lblError") == startText, 5000), Text("lblError"));
+            Assert.True(Until(() => Text("lblError") == startText, 5000), Text("lblError"));
+        }
+
+        /// <summary>
+        /// Waits for the condition while handling the form's messages, as the program's UI thread
+        /// does, so the form's background tasks can hand their updates to this thread.
+        /// </summary>
+        private static bool Until(Func<bool> condition, int timeout)
+        {
+            return SpinWait.SpinUntil(() =>
+            {
+                Application.DoEvents();
+                return condition();
+            }, timeout);
         }
 
         private void LogIn(string password)

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Json;
 using TimeRecorder.ChronoTrack;
 using TimeRecorder.Classes;
 
@@ -86,6 +87,15 @@ namespace TimeRecorder.Tests
             {
                 listener.Stop();
             }
+        }
+
+        [Fact]
+        public void ControllerTimesKeepTheirMillisecondsThroughJson()
+        {
+            var options = new JsonSerializerOptions { Converters = { new JsonDateTimeParser() } };
+            var lastSeen = new DateTime(2026, 3, 5, 12, 0, 0, 123);
+
+            Assert.Equal(lastSeen, JsonSerializer.Deserialize<DateTime>(JsonSerializer.Serialize(lastSeen, options), options));
         }
 
         [Theory]

@@ -106,6 +106,56 @@ namespace TimeRecorder.Tests
             Assert.Null(Util.Instance.EmitMessageToTransaction(new EmitMessage(line)));
         }
 
+        [Fact]
+        public void SetTimeLateInASecondSendsTheNextSecondAtOnce()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var settings = new EmitSettings { TcpAddress = $"127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}" };
+            var now = DateTime.Now;
+            while (now.Millisecond < 960 || now.Millisecond > 990)
+            {
+                now = DateTime.Now;
+            }
+
+            new EmitController(message => { }).SetTime(settings);
+
+            using (var unit = listener.AcceptTcpClient())
+            {
+                unit.Client.Blocking = true;
+                unit.GetStream().ReadTimeout = 5000;
+                Assert.Equal("/SC" + now.AddSeconds(1).ToString("HH:mm:ss"), new StreamReader(unit.GetStream(), Encoding.ASCII).ReadLine());
+            }
+            listener.Stop();
+        }
+
+        [Fact]
+        public void CommandAfterTheUnitDroppedTheConnectionConnectsAgain()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var settings = new EmitSettings { TcpAddress = $"127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}" };
+            var controller = new EmitController(message => { });
+            controller.GetStatus(settings);
+            listener.AcceptTcpClient().Close();
+
+            // Sending on the dropped connection fails at the latest on the second try.
+            for (int i = 0; i < 5 && !listener.Pending(); i++)
+            {
+                try
+                {
+                    controller.GetStatus(settings);
+                }
+                catch (IOException)
+                {
+                }
+                Thread.Sleep(100);
+            }
+
+            Assert.True(listener.Pending());
+            listener.Stop();
+        }
+
         [Theory]
         [InlineData("127.0.0.1", "Address must be in form host:port")]
         [InlineData("127.0.0.1:x", "Port must be an integer")]

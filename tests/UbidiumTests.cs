@@ -2,6 +2,8 @@ using System;
 using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 using Google.Protobuf;
 using Google.Protobuf.WellKnownTypes;
@@ -78,6 +80,26 @@ namespace TimeRecorder.Tests
             // Close waits for the pending reconnect delay (10 seconds) to end.
             var closing = handler.Close();
             Assert.Same(closing, await Task.WhenAny(closing, Task.Delay(TimeSpan.FromSeconds(15))));
+        }
+
+        [Fact]
+        public async Task BoxClosedWhileConnectingStaysClosed()
+        {
+            // This box takes the connection but never answers, so the handler keeps connecting.
+            var box = new TcpListener(IPAddress.Loopback, 0);
+            box.Start();
+            var statuses = new ConcurrentQueue<string>();
+            var handler = new UbidiumHandler($"127.0.0.1:{((IPEndPoint)box.LocalEndpoint).Port}", statuses.Enqueue, transaction => { });
+            for (var i = 0; i < 100 && !box.Pending(); i++)
+            {
+                await Task.Delay(50);
+            }
+
+            await handler.Close();
+            await Task.Delay(1000);
+            box.Stop();
+
+            Assert.Equal(new[] { "Connecting... ", "Disconnecting... " }, statuses);
         }
     }
 }

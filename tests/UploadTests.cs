@@ -72,10 +72,12 @@ namespace TimeRecorder.Tests
             }, server.Result.Skip(1));
         }
 
-        [Fact]
-        public void Upload_RefusedAuthorization_DropsConnectionWithoutUploading()
+        [Theory]
+        [InlineData(true)] // authorization refused
+        [InlineData(false)] // closed before the stream setting is acked
+        public void Upload_RefusedAuthorizationOrClosed_DropsConnectionWithoutUploading(bool refuse)
         {
-            var server = serveOnce(true, 0, null);
+            var server = serveOnce(refuse, 0, null, ackSetting: false);
             var dropped = new ManualResetEventSlim();
             var uploaded = 0;
             var connection = new StreamManagerConnection("127.0.0.1", Port);
@@ -230,10 +232,10 @@ namespace TimeRecorder.Tests
 
         /// <summary>
         /// Plays the stream manager for one connection: the seed, then authorization (refused and
-        /// closed if refuse is set), the setting ack, and answer(line) for each of count
-        /// transaction lines. Returns every line the client sent.
+        /// closed if refuse is set), the setting ack (or closed without it), and answer(line) for
+        /// each of count transaction lines. Returns every line the client sent.
         /// </summary>
-        private Task<List<string>> serveOnce(bool refuse, int count, Func<string, string> answer)
+        private Task<List<string>> serveOnce(bool refuse, int count, Func<string, string> answer, bool ackSetting = true)
         {
             return Task.Run(() =>
             {
@@ -254,6 +256,10 @@ namespace TimeRecorder.Tests
                     }
                     writer.WriteLine("ack~authorize");
                     lines.Add(reader.ReadLine());
+                    if (!ackSetting)
+                    {
+                        return lines;
+                    }
                     writer.WriteLine("ack~SET_STREAM_SETTING");
                     for (int i = 0; i < count; i++)
                     {

@@ -44,7 +44,9 @@ namespace TimeRecorder.ChipCheck
             // stored value outside 10000..99999999 makes this assignment throw.
             nudOldUnder.Value = ChipIsOldUnder;
             // The saved key is applied and events are fetched off the UI thread, so the form opens
-            // without waiting on the network.
+            // without waiting on the network. The handle is made first, so that doControlAction
+            // sees InvokeRequired on that thread and hands the updates to the UI thread.
+            CreateHandle();
             Task.Factory.StartNew(() =>
             {
                 if (string.IsNullOrWhiteSpace(TimeRecorder.Properties.Settings.Default.APIKEY))
@@ -456,11 +458,13 @@ namespace TimeRecorder.ChipCheck
                 pnlAssignChip.Visible = false;
                 txtBibToAssignTo.Text = "";
                 // The wait and the recheck run on a background thread, so the UI thread is not
-                // blocked. Check marshals its own UI updates.
+                // blocked. Check marshals its own UI updates. The assigned chip is kept, as a chip
+                // scanned meanwhile replaces ChipToAssign.
+                var assignedChip = ChipToAssign;
                 Task.Factory.StartNew(() =>
                 {
                     Thread.Sleep(3000);
-                    Check(ChipToAssign);
+                    Check(assignedChip);
                 });
             }
             catch (Exception ex)

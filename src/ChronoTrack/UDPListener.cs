@@ -87,6 +87,8 @@ namespace TimeRecorder.ChronoTrack
                         logger.Error("Failed to receive UDP message: " + ex.Message);
                 }
             }
+            // A client bound after Stop copied the list is closed here.
+            client.Close();
         }
         private MiniTrackTimedEvent UDPStringToMiniTrackTimedEvent(string message, IPEndPoint ipEndPoint)
         {
@@ -184,11 +186,18 @@ namespace TimeRecorder.ChronoTrack
 
         internal void Send(byte[] bytes, int length)
         {
-            // Broadcasts once from every bound client. A failure on any client surfaces as an
-            // AggregateException.
+            // Broadcasts once from every bound client. A failed send is only logged, and the other
+            // clients still send.
             System.Threading.Tasks.Parallel.ForEach(clients, client =>
             {
-                client.Send(bytes, length, "255.255.255.255", 10006);
+                try
+                {
+                    client.Send(bytes, length, "255.255.255.255", 10006);
+                }
+                catch (Exception ex)
+                {
+                    logger.Warn("Failed to send UDP broadcast: " + ex.Message);
+                }
             });
         }
     }

@@ -6,8 +6,8 @@ using System.Text.Json.Serialization;
 namespace TimeRecorder.Classes
 {
     /// <summary>
-    /// Both directions use the current culture's default DateTime format. Values must be read under
-    /// the same culture they were written with.
+    /// Reads with the current culture's DateTime parsing. Writes the round-trip format ("O"), which
+    /// keeps fractions of a second and which that parsing reads under any culture.
     /// </summary>
     internal class JsonDateTimeParser : JsonConverter<DateTime>
     {
@@ -18,7 +18,7 @@ namespace TimeRecorder.Classes
 
         public override void Write(Utf8JsonWriter writer, DateTime value, JsonSerializerOptions options)
         {
-            writer.WriteStringValue(value.ToString());
+            writer.WriteStringValue(value.ToString("O"));
         }
     }
 }

@@ -78,6 +78,9 @@ namespace TimeRecorder.Classes
 			if (NewTransaction != null)
 				NewTransaction(this, new TEventArgs<Transaction>(transaction));
 
+			// Journaled before it is handed on, so its line comes before its completion marker.
+			FileDAO.Instance.AddTransaction(transaction);
+
 			// The transaction is handed to the connection before a Disconnected event removes it.
 			// A later transaction for that device creates a new connection.
 			GetConnections(transaction.DeviceID)
@@ -88,8 +91,6 @@ namespace TimeRecorder.Classes
 			{
 				RemoveConnection(transaction.DeviceID);
             }
-
-			FileDAO.Instance.AddTransaction(transaction);
 		}
 
 		/// <summary>

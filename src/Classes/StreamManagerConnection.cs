@@ -315,7 +315,7 @@ namespace TimeRecorder.Classes
             {
                 do
                 {
-                    read = reader.ReadLine();
+                    read = reader.ReadLine() ?? throw new IOException("StreamManagerService closed the connection.");
                 } while (read != "ack~SET_STREAM_SETTING");
             }
             catch (Exception x)

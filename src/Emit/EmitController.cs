@@ -36,11 +36,6 @@ namespace TimeRecorder.Emit
 
         private Dictionary<EmitSettings, SerialPort> serialConnections = new Dictionary<EmitSettings, SerialPort>();
         private Dictionary<EmitSettings, TcpClient> tcpConnections = new Dictionary<EmitSettings, TcpClient>();
-        /// <summary>
-        /// Consecutive empty polls. This is one counter per controller and is shared by every
-        /// reading loop it runs.
-        /// </summary>
-        private int readsWithoutData = 0;
 
         public EmitController(Action<EmitMessage> messageReceived)
         {
@@ -75,7 +70,8 @@ namespace TimeRecorder.Emit
         }
 
         /// <summary>
-        /// A new TcpClient connects in its constructor and is cached only if that succeeds.
+        /// A new TcpClient connects in its constructor and is cached only if that succeeds. A cached
+        /// client that has lost its connection is closed and replaced by a new one.
         /// </summary>
         private TcpClient getOrCreateTcpConnection(EmitSettings emitSettings)
         {
@@ -86,7 +82,9 @@ namespace TimeRecorder.Emit
                     var connection = tcpConnections[emitSettings];
                     if (!connection.Connected)
                     {
-                        connection.Connect(emitSettings.TcpAddress, 3000);
+                        connection.Close();
+                        tcpConnections.Remove(emitSettings);
+                        return getOrCreateTcpConnection(emitSettings);
                     }
                     return connection;
                 }
@@ -198,8 +196,8 @@ namespace TimeRecorder.Emit
                 if (newData.Length > 0)
                 {
                     // Keeps reading until the reply ends with CRLF, so parseData never gets a
-                    // partial line.
-                    while (!newData.EndsWith("\r\n"))
+                    // partial line, but for about one second at most.
+                    for (int i = 0; !newData.EndsWith("\r\n") && i < 1000; i++)
                     {
                         newData += connectAndReadExisting(emitSettings);
                         Thread.Sleep(1);
@@ -213,6 +211,7 @@ namespace TimeRecorder.Emit
             }
             catch (Exception)
             {
+                closeConnection(emitSettings);
                 return null;
             }
         }
@@ -229,6 +228,8 @@ namespace TimeRecorder.Emit
                 var connected = false;
                 var disconnected = true;
                 int nextSleep = 0;
+                // Consecutive empty polls of this reading loop alone.
+                int readsWithoutData = 0;
 
                 string serialNumber = "";
 
@@ -400,13 +401,14 @@ namespace TimeRecorder.Emit
         /// <summary>
         /// Sends the next whole second just before it begins. For example, at 10:15:30.400 the
         /// command is "SC10:15:31" (10 characters), and the sleep is 1000 - 400 - 10*5 = 550 ms.
+        /// Past 10:15:30.950 there is no time left to wait, so the command is sent at once.
         /// </summary>
         internal void SetTime(EmitSettings emitSettings)
         {
             DateTime now = DateTime.Now.AddSeconds(1);
             string time = "SC" + now.ToString("HH:mm:ss");
 
-            Thread.Sleep(1000 - now.Millisecond - time.Length * MS_BETWEEN_CHAR_SENDING);
+            Thread.Sleep(Math.Max(0, 1000 - now.Millisecond - time.Length * MS_BETWEEN_CHAR_SENDING));
 
             SendCommand(emitSettings, time);
         }

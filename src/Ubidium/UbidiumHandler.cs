@@ -46,7 +46,7 @@ namespace TimeRecorder.Ubidium
 
         private void doInit()
         {
-            cancellationTokenSource = new CancellationTokenSource();
+            var cancellation = cancellationTokenSource = new CancellationTokenSource();
 
             Task.Factory.StartNew(async () =>
             {
@@ -70,6 +70,10 @@ namespace TimeRecorder.Ubidium
                 var requestStatusMessagesTask = requestStatusMessages();
 
                 var canWeConnectToBoxTask = await Task.WhenAny(passingTask, statusTask, requestStatusMessagesTask);
+                if (cancellation.IsCancellationRequested)
+                {
+                    return;
+                }
 
                 if (canWeConnectToBoxTask.Exception is not null)
                 {
@@ -110,7 +114,7 @@ namespace TimeRecorder.Ubidium
             while (cancellationTokenSource is not null && !cancellationTokenSource.Token.IsCancellationRequested)
             {
                 // If we haven't heard from the box in twice the status interval, reconnect
-                await Task.Delay(statusInterval);
+                await Task.Delay(statusInterval, cancellationTokenSource.Token);
 
                 if ((DateTime.Now - lastStatusTime) > TimeSpan.FromTicks(statusInterval.Ticks * 2))
                 {
@@ -151,8 +155,7 @@ namespace TimeRecorder.Ubidium
         {
             while (!cancellationTokenSource.Token.IsCancellationRequested)
             {
-                await passingStream.ResponseStream.MoveNext(cancellationTokenSource.Token);
-                if (cancellationTokenSource.Token.IsCancellationRequested)
+                if (!await passingStream.ResponseStream.MoveNext(cancellationTokenSource.Token) || cancellationTokenSource.Token.IsCancellationRequested)
                 {
                     break;
                 }
@@ -172,8 +175,7 @@ namespace TimeRecorder.Ubidium
         {
             while (!cancellationTokenSource.Token.IsCancellationRequested)
             {
-                await statusStream.ResponseStream.MoveNext(cancellationTokenSource.Token);
-                if (cancellationTokenSource.Token.IsCancellationRequested)
+                if (!await statusStream.ResponseStream.MoveNext(cancellationTokenSource.Token) || cancellationTokenSource.Token.IsCancellationRequested)
                 {
                     break;
                 }

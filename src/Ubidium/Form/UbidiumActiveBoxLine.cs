@@ -46,7 +46,7 @@ namespace TimeRecorder.Ubidium.Form
             }
 
             isClosing = true;
-            await Task.Factory.StartNew(() => { return handler.Close(); });
+            await Task.Factory.StartNew(() => { return handler.Close(); }).Unwrap();
             removeBtnClicked?.Invoke(sender, e);
         }
     }
