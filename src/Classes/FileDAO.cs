@@ -28,7 +28,7 @@ namespace TimeRecorder.Classes
 		public static FileDAO Instance { get; } = new FileDAO();
 		private string appDataDirectory;
 
-		private const string TRANSACTIONNS_FILE = "transactions.data";
+		private const string TRANSACTIONS_FILE = "transactions.data";
 
 		private AutoResetEvent TransactionWaiter = new AutoResetEvent(false);
 		private ConcurrentQueue<Transaction> UnhandledTransactions = new ConcurrentQueue<Transaction>();
@@ -76,7 +76,7 @@ namespace TimeRecorder.Classes
 					// Wakes on Set or at least every 10 seconds.
 					TransactionWaiter.WaitOne(10 * 1000);
 
-					using (var fileStream = new StreamWriter(Path.Combine(appDataDirectory, TRANSACTIONNS_FILE), true))
+					using (var fileStream = new StreamWriter(Path.Combine(appDataDirectory, TRANSACTIONS_FILE), true))
 					{
 						// Within one pass, new transactions are written before completion markers.
 						while (UnhandledTransactions.TryDequeue(out Transaction i))
@@ -105,16 +105,16 @@ namespace TimeRecorder.Classes
 		{
 			var data = new Dictionary<String, Transaction>();
 
-			if (File.Exists(Path.Combine(appDataDirectory, TRANSACTIONNS_FILE)))
+			if (File.Exists(Path.Combine(appDataDirectory, TRANSACTIONS_FILE)))
 			{
-				foreach (var line in File.ReadAllLines(Path.Combine(appDataDirectory, TRANSACTIONNS_FILE)))
+				foreach (var line in File.ReadAllLines(Path.Combine(appDataDirectory, TRANSACTIONS_FILE)))
 				{
 					// A bare JSON string is a completion marker, and anything else is read as a
 					// Transaction.
 					if (line.StartsWith("\""))
 					{
-						var deviceID = JsonSerializer.Deserialize<string>(line);
-						data.Remove(deviceID);
+						var uuid = JsonSerializer.Deserialize<string>(line);
+						data.Remove(uuid);
 					} 
 					else
 					{
@@ -129,7 +129,7 @@ namespace TimeRecorder.Classes
 
 		internal void Clear()
 		{
-			File.Delete(Path.Combine(appDataDirectory, TRANSACTIONNS_FILE));
+			File.Delete(Path.Combine(appDataDirectory, TRANSACTIONS_FILE));
 		}
     }
 }

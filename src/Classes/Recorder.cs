@@ -23,7 +23,7 @@ namespace TimeRecorder.Classes
 		/// Creates a connection on demand and subscribes to it. RemoveConnection unsubscribes, so
 		/// handlers are never attached twice.
 		/// </summary>
-		StreamManagerConnection GetConnections(String deviceId)
+		StreamManagerConnection GetConnection(String deviceId)
 		{
 			lock (connections)
 			{
@@ -53,7 +53,7 @@ namespace TimeRecorder.Classes
 
 		public void Start(string deviceId)
 		{
-            GetConnections(deviceId)
+            GetConnection(deviceId)
                 .AddTransaction(Util.Instance.GetMKConnectTransaction());
 		}
 
@@ -83,7 +83,7 @@ namespace TimeRecorder.Classes
 
 			// The transaction is handed to the connection before a Disconnected event removes it.
 			// A later transaction for that device creates a new connection.
-			GetConnections(transaction.DeviceID)
+			GetConnection(transaction.DeviceID)
 				.AddTransaction(transaction);
 
 			// Remove connection if the disconnect happens

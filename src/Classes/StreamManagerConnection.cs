@@ -39,8 +39,7 @@ namespace TimeRecorder.Classes
         {
             hostname = host;
             port = prt;
-            System.Diagnostics.FileVersionInfo fvi = System.Diagnostics.FileVersionInfo.GetVersionInfo(System.Reflection.Assembly.GetExecutingAssembly().Location);
-            version = fvi.FileVersion;
+            version = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion;
             //  Start upload thread.
             System.Threading.Tasks.Task.Factory.StartNew(() => Run());
         }

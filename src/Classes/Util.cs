@@ -49,7 +49,7 @@ namespace TimeRecorder.Classes
                     {
 
                         BibTag = null,
-                        DeviceID = formatDevideId(MacAddressToSerial(mac)),
+                        DeviceID = formatDeviceId(MacAddressToSerial(mac)),
                         TUID = this.GetNextTUID(),
                         Time = timedEvent.Time,
                         TransType = TransType.MK,
@@ -74,7 +74,7 @@ namespace TimeRecorder.Classes
                 ChronoTrackIPToMac.Add(timedEvent.IpAddress, timedEvent.MacAddress);
             }
 
-            var deviceId = formatDevideId(MacAddressToSerial(timedEvent.MacAddress));
+            var deviceId = formatDeviceId(MacAddressToSerial(timedEvent.MacAddress));
             return new Transaction
             {
                 BibTag = timedEvent.Tag.ToString(),
@@ -98,7 +98,7 @@ namespace TimeRecorder.Classes
                 {
 
                     BibTag = message.ChipId,
-                    DeviceID = formatDevideId(message.SerialNumber),
+                    DeviceID = formatDeviceId(message.SerialNumber),
                     TUID = this.GetNextTUID(),
                     Time = message.Time,
                     TransType = TransType.MK,
@@ -116,7 +116,7 @@ namespace TimeRecorder.Classes
                 {
 
                     BibTag = message.ChipId,
-                    DeviceID = formatDevideId(message.SerialNumber),
+                    DeviceID = formatDeviceId(message.SerialNumber),
                     TUID = this.GetNextTUID(),
                     Time = message.Time,
                     TransType = TransType.MK,
@@ -163,7 +163,7 @@ namespace TimeRecorder.Classes
                 return new Transaction
                 {
                     BibTag = message.ChipId,
-                    DeviceID = formatDevideId(message.SerialNumber),
+                    DeviceID = formatDeviceId(message.SerialNumber),
                     TUID = this.GetNextTUID(),
                     Time = message.Time,
                     TransType = transType,
@@ -229,7 +229,7 @@ namespace TimeRecorder.Classes
 
             return new Transaction
             {
-                DeviceID = formatDevideId(ubidiumDeviceId),
+                DeviceID = formatDeviceId(ubidiumDeviceId),
                 BibTag = bib,
                 EventType = eventType,
                 TransType = TransType.TIM,
@@ -241,9 +241,9 @@ namespace TimeRecorder.Classes
             };
         }
 
-        private string formatDevideId(string deviceDeviceId)
+        private string formatDeviceId(string timingDeviceId)
         {
-            return (DeviceID + "-" + deviceDeviceId).ToUpper();
+            return (DeviceID + "-" + timingDeviceId).ToUpper();
         }
 
         private int GatorNumberToAntennaId(int gatorNumber)
