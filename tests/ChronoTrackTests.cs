@@ -40,7 +40,7 @@ namespace TimeRecorder.Tests
 
             var received = new BlockingCollection<Transaction>();
             var listener = new UDPListener();
-            listener.MinitrackUDPRecieved += (sender, e) => received.Add(e.Data);
+            listener.MinitrackUDPReceived += (sender, e) => received.Add(e.Data);
             try
             {
                 var address = NetworkInterface.GetAllNetworkInterfaces()

@@ -89,14 +89,14 @@ namespace TimeRecorder.ChronoTrack
 
             try
             {
-                using (HttpClient wc = new HttpClient())
+                using (HttpClient client = new HttpClient())
                 {
-                    var stream = await wc.GetAsync(Properties.Settings.Default.ChronoTrackControllersUrl);
-                    if (stream == null)
+                    var response = await client.GetAsync(Properties.Settings.Default.ChronoTrackControllersUrl);
+                    if (response == null)
                     {
                         throw new Exception("Could not get ChronotrackControllers");
                     }
-                    var contentStream = await stream.Content.ReadAsStreamAsync();
+                    var contentStream = await response.Content.ReadAsStreamAsync();
                     List<ChronoTrackController> controllersArray = await System.Text.Json.JsonSerializer.DeserializeAsync<List<ChronoTrackController>>(contentStream, new System.Text.Json.JsonSerializerOptions { Converters = { new Classes.JsonDateTimeParser() } });
                     logger.Info($"Fetched {controllersArray.Count} ChronoTrack controllers from web service.");
 
@@ -104,10 +104,10 @@ namespace TimeRecorder.ChronoTrack
                     logger.Info($"Ignored {removed} ChronoTrack controllers missing MAC address and/or serial number");
 
                     Controllers = new();
-                    foreach (var line in controllersArray)
+                    foreach (var controller in controllersArray)
                     {
-                        line.MacAddress = line.MacAddress.ToUpper();
-                        Controllers[line.MacAddress] = line;
+                        controller.MacAddress = controller.MacAddress.ToUpper();
+                        Controllers[controller.MacAddress] = controller;
                     }
 
                     using (FileStream fs = File.Open(db, FileMode.Create))

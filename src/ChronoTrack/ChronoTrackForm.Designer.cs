@@ -33,7 +33,7 @@ namespace TimeRecorder.ChronoTrack
             this.lblFirewall = new System.Windows.Forms.Label();
             this.btnAddRule = new System.Windows.Forms.Button();
             this.flowLayoutPanel2 = new System.Windows.Forms.FlowLayoutPanel();
-            this.button1 = new System.Windows.Forms.Button();
+            this.btnFakeATime = new System.Windows.Forms.Button();
             this.btnSetTime = new System.Windows.Forms.Button();
             this.flowLayoutPanel2.SuspendLayout();
             this.SuspendLayout();
@@ -95,16 +95,16 @@ namespace TimeRecorder.ChronoTrack
             this.flowLayoutPanel2.Size = new System.Drawing.Size(776, 31);
             this.flowLayoutPanel2.TabIndex = 4;
             // 
-            // button1
+            // btnFakeATime
             // 
-            this.button1.Location = new System.Drawing.Point(579, 9);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(75, 23);
-            this.button1.TabIndex = 5;
-            this.button1.Text = "FakeATime";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Visible = false;
-            this.button1.Click += new System.EventHandler(this.fakeatime);
+            this.btnFakeATime.Location = new System.Drawing.Point(579, 9);
+            this.btnFakeATime.Name = "btnFakeATime";
+            this.btnFakeATime.Size = new System.Drawing.Size(75, 23);
+            this.btnFakeATime.TabIndex = 5;
+            this.btnFakeATime.Text = "FakeATime";
+            this.btnFakeATime.UseVisualStyleBackColor = true;
+            this.btnFakeATime.Visible = false;
+            this.btnFakeATime.Click += new System.EventHandler(this.btnFakeATime_Click);
             // 
             // btnSetTime
             // 
@@ -122,7 +122,7 @@ namespace TimeRecorder.ChronoTrack
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(800, 450);
             this.Controls.Add(this.btnSetTime);
-            this.Controls.Add(this.button1);
+            this.Controls.Add(this.btnFakeATime);
             this.Controls.Add(this.flowLayoutPanel2);
             this.Controls.Add(this.flowLayoutPanel1);
             this.Controls.Add(this.chMinitrackEnabled);
@@ -143,7 +143,7 @@ namespace TimeRecorder.ChronoTrack
         private System.Windows.Forms.Label lblFirewall;
         private System.Windows.Forms.Button btnAddRule;
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel2;
-        private System.Windows.Forms.Button button1;
+        private System.Windows.Forms.Button btnFakeATime;
         private System.Windows.Forms.Button btnSetTime;
     }
 }

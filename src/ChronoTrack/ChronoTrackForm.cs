@@ -98,17 +98,17 @@ namespace TimeRecorder.ChronoTrack
         private void createUDPListener()
         {
             udpListener = new UDPListener();
-            udpListener.MinitrackUDPRecieved += UdpListener_MinitrackUDPRecieved;
+            udpListener.MinitrackUDPReceived += UdpListener_MinitrackUDPReceived;
         }
 
         private void stopUdpListener()
         {
-            udpListener.MinitrackUDPRecieved -= UdpListener_MinitrackUDPRecieved;
+            udpListener.MinitrackUDPReceived -= UdpListener_MinitrackUDPReceived;
             udpListener.Stop();
             udpListener = null;
         }
 
-        private void UdpListener_MinitrackUDPRecieved(object sender, TEventArgs<Transaction> e)
+        private void UdpListener_MinitrackUDPReceived(object sender, TEventArgs<Transaction> e)
         {
             // The last-tag text is null when the read has no bib tag.
             addOrUpdate(e.Data.DeviceID, e.Data.DisplayStatus, e.Data.Time.ToString("HH:mm:ss"), e.Data.BibTag != null ? e.Data.BibTag + " " + e.Data.Time.ToString("HH:mm:ss") : null);
@@ -181,21 +181,21 @@ namespace TimeRecorder.ChronoTrack
         /// </summary>
         private void btnAddRule_Click(object sender, EventArgs e)
         {
-            IFirewallRule tmp = FirewallManager.Instance.CreatePortRule("ChronoTrack 10006", FirewallAction.Allow, 10006);
-            tmp.Protocol = FirewallProtocol.UDP;
-            FirewallManager.Instance.Rules.Add(tmp);
+            IFirewallRule rule = FirewallManager.Instance.CreatePortRule("ChronoTrack 10006", FirewallAction.Allow, 10006);
+            rule.Protocol = FirewallProtocol.UDP;
+            FirewallManager.Instance.Rules.Add(rule);
             FirewallManager.Instance.Reload();
             btnAddRule.Visible = false;
             checkFirewall();
         }
 
         /// <summary>
-        /// Feeds a synthetic tag read through the real receive path. Only the hidden button1 calls
-        /// it.
+        /// Feeds a synthetic tag read through the real receive path. Only the hidden btnFakeATime
+        /// calls it.
         /// </summary>
-        private void fakeatime(object sender, EventArgs e)
+        private void btnFakeATime_Click(object sender, EventArgs e)
         {
-            UdpListener_MinitrackUDPRecieved(null, new TEventArgs<Transaction> (new Transaction()
+            UdpListener_MinitrackUDPReceived(null, new TEventArgs<Transaction> (new Transaction()
             {
                 DeviceID = "99999",
                 Time = DateTime.Now,

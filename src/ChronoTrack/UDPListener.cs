@@ -18,7 +18,7 @@ namespace TimeRecorder.ChronoTrack
     {
         private static readonly ILog logger = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         private static readonly char[] UDPMESSAGE_SEPARATOR_CHARACTER = new char[] { ',' };
-        public event EventHandler<TEventArgs<Transaction>> MinitrackUDPRecieved;
+        public event EventHandler<TEventArgs<Transaction>> MinitrackUDPReceived;
         private bool Stopping { get; set; } = false;
         private int port = 10006;
         private List<UdpClient> clients = new List<UdpClient>();
@@ -73,13 +73,13 @@ namespace TimeRecorder.ChronoTrack
                     IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Any, port);
                     byte[] bytes = client.Receive(ref ipEndPoint);
                     var message = System.Text.Encoding.UTF8.GetString(bytes).Replace("\n", "");
-                    var mtte = UDPStringToMiniTrackTimedEvent(message, ipEndPoint);
-                    if (mtte == null)
+                    var timedEvent = UDPStringToMiniTrackTimedEvent(message, ipEndPoint);
+                    if (timedEvent == null)
                         continue;
-                    var trans = Util.Instance.MinitrackTimedEventToTransaction(mtte);
+                    var trans = Util.Instance.MinitrackTimedEventToTransaction(timedEvent);
                     if (trans == null)
                         continue;
-                    MinitrackUDPRecieved?.Invoke(this, new TEventArgs<Transaction>(trans));
+                    MinitrackUDPReceived?.Invoke(this, new TEventArgs<Transaction>(trans));
                 }
                 catch (Exception ex)
                 {
@@ -108,13 +108,13 @@ namespace TimeRecorder.ChronoTrack
                     return null;
                 }
 
-                var event1 = new MiniTrackTimedEvent();
+                var timedEvent = new MiniTrackTimedEvent();
                 if (splitMessage[0] == "P")
-                    event1.Type = EventType.Tag;
+                    timedEvent.Type = EventType.Tag;
                 else if (splitMessage[0] == "I")
-                    event1.Type = EventType.Immediate;
+                    timedEvent.Type = EventType.Immediate;
                 else if (splitMessage[0] == "K")
-                    event1.Type = EventType.Gpio;
+                    timedEvent.Type = EventType.Gpio;
 
                 int antenna;
                 // A tag read on an antenna above 8 becomes Active. The same field is stored again
@@ -122,31 +122,31 @@ namespace TimeRecorder.ChronoTrack
                 bool parsedAntenna = int.TryParse(splitMessage[3], out antenna);
                 if (parsedAntenna) //if parsed ok
                 {
-                    if (event1.Type == EventType.Tag && antenna > 8) //if tag and port higher than 8
+                    if (timedEvent.Type == EventType.Tag && antenna > 8) //if tag and port higher than 8
                     {
-                        event1.Type = EventType.Active; //override
+                        timedEvent.Type = EventType.Active; //override
                     }
                 }
 
                 // The tag field must parse even for Immediate events, which then reset it to 0. A
                 // value too large for int throws OverflowException, which is not caught here, so
                 // Listen logs it.
-                event1.Tag = int.Parse(splitMessage[1]);
-                if (event1.Type == EventType.Immediate)
+                timedEvent.Tag = int.Parse(splitMessage[1]);
+                if (timedEvent.Type == EventType.Immediate)
                 {
-                    event1.Tag = 0;
+                    timedEvent.Tag = 0;
                 }
 
-                event1.GatorNumber = int.Parse(splitMessage[3]);
-                event1.MacAddress = splitMessage[4];
+                timedEvent.GatorNumber = int.Parse(splitMessage[3]);
+                timedEvent.MacAddress = splitMessage[4];
                 DateTime dt1970 = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
                 // Field 6 is seconds since the Unix epoch, and its fraction keeps sub-second
                 // precision. For example, 90.5 adds 1 min 30.5 s. The result has Kind Utc, whereas
                 // status events use local DateTime.Now.
                 double epochSeconds = double.Parse(splitMessage[6], System.Globalization.CultureInfo.InvariantCulture);
-                event1.Time = dt1970.AddSeconds(epochSeconds);
-                event1.IpAddress = ipEndPoint.Address.ToString();
-                return event1;
+                timedEvent.Time = dt1970.AddSeconds(epochSeconds);
+                timedEvent.IpAddress = ipEndPoint.Address.ToString();
+                return timedEvent;
             }
             catch (FormatException)
             {
@@ -192,7 +192,7 @@ namespace TimeRecorder.ChronoTrack
             {
                 try
                 {
-                    client.Send(bytes, length, "255.255.255.255", 10006);
+                    client.Send(bytes, length, "255.255.255.255", port);
                 }
                 catch (Exception ex)
                 {
