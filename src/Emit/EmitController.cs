@@ -177,10 +177,9 @@ namespace TimeRecorder.Emit
         {
             try
             {
-                string newData = connectAndReadExisting(emitSettings);
-
                 // Ignore the data we get at first
-                newData = "";
+                connectAndReadExisting(emitSettings);
+                string newData = "";
 
                 SendCommand(emitSettings, "ID");
 
@@ -235,10 +234,8 @@ namespace TimeRecorder.Emit
 
                 try
                 {
-                    string buffer = "";
-
                     // Ignore everything that is already in the buffer
-                    buffer = connectAndReadExisting(emitSettings);
+                    string buffer = connectAndReadExisting(emitSettings);
                     // Drops everything before the first STX so parsing starts at a message
                     // boundary. If there is no STX, the whole buffer is kept.
                     int startIndex = buffer.IndexOf('\x02');
@@ -416,27 +413,23 @@ namespace TimeRecorder.Emit
         internal void SetCode(EmitSettings emitSettings, int code)
         {
             // The code is written in decimal with no padding, for example 5 becomes "CD5".
-            string emitCommand = "CD" + code.ToString();
-            SendCommand(emitSettings, emitCommand);
+            SendCommand(emitSettings, "CD" + code.ToString());
         }
 
         internal void GetStatus(EmitSettings emitSettings)
         {
-            var emitCommand = "ID";
-            SendCommand(emitSettings, emitCommand);
+            SendCommand(emitSettings, "ID");
         }
 
         internal void NewRace(EmitSettings emitSettings)
         {
             // Delete all data
-            var emitCommand = "CL";
-            SendCommand(emitSettings, emitCommand);
+            SendCommand(emitSettings, "CL");
         }
 
         internal void Spool(EmitSettings emitSettings)
         {
-            var emitCommand = "QM";
-            SendCommand(emitSettings, emitCommand);
+            SendCommand(emitSettings, "QM");
         }
     }
 }
