@@ -61,7 +61,7 @@ namespace TimeRecorder
             Recorder = recorder;
             Recorder.Uploaded += Recorder_Uploaded;
             Recorder.NewTransaction += Recorder_NewTransaction;
-            Recorder.ConnectionChanged += _recorder_ConnectionChanged;
+            Recorder.ConnectionChanged += Recorder_ConnectionChanged;
             chronoTrackForm = new ChronoTrackForm(Recorder.AddTransaction);
             // Closing only hides the window and unchecks its menu item, so the form and its
             // AddTransaction callback live for the whole session.
@@ -78,7 +78,7 @@ namespace TimeRecorder
             statusTimer.Start();
         }
 
-        private void _recorder_ConnectionChanged(object sender, TEventArgs<bool> e)
+        private void Recorder_ConnectionChanged(object sender, TEventArgs<bool> e)
         {
             doControlAction(() =>
             {
@@ -587,7 +587,7 @@ namespace TimeRecorder
             dtGridManualTimes.BeginEdit(false);
         }
 
-        private void showToolStripMenuItem_Click(object sender, EventArgs e)
+        private void showMyLapsToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // Saved so the constructor restores the check mark on the next start.
             Properties.Settings.Default.MyLapsX2Visible = showMyLapsToolStripMenuItem.Checked;
@@ -609,12 +609,12 @@ namespace TimeRecorder
                     {
                         e.Cancel = true;
                         showMyLapsToolStripMenuItem.Checked = false;
-                        showToolStripMenuItem_Click(null, null);
+                        showMyLapsToolStripMenuItem_Click(null, null);
                     };
                 }
                 myLapsX2Form.Visible = true;
                 myLapsX2Form.BringToFront();
-                return; ;
+                return;
             }
             if (myLapsX2Form != null)
             {
@@ -745,13 +745,13 @@ namespace TimeRecorder
         /// An open form is reused. FormClosed clears the reference so the next click creates a new
         /// one, and NewTransaction reaches it only while it is open.
         /// </summary>
-        private void toolStripMenuItem5_Click(object sender, EventArgs e)
+        private void chipCheckEmitToolStripMenuItem_Click(object sender, EventArgs e)
         {
             chipCheckForm = chipCheckForm ?? new ChipCheckForm();
             chipCheckForm.FormClosed += (s, a) =>
             {
                 chipCheckForm = null;
-                toolStripMenuItem5.Checked = false;
+                chipCheckEmitToolStripMenuItem.Checked = false;
             };
             chipCheckForm.Show();
         }
@@ -813,15 +813,15 @@ namespace TimeRecorder
         private DataGridViewTextBoxColumn dtManualChipBibColumn;
         private DataGridViewTextBoxColumn dtManualTimeColumn;
         private DataGridView dtGridManualTimes;
-        private ToolStripMenuItem myLapsToolStripMenuItem;
+        private ToolStripMenuItem clocksToolStripMenuItem;
         private ToolStripMenuItem showMyLapsToolStripMenuItem;
         private ToolStripStatusLabel ubidiumStatusLbl;
         private ToolStripMenuItem ubidiumToolStripMenuItem;
         private ToolStripMenuItem chronoTrackToolStripMenuItem;
         private ToolStripMenuItem emitToolStripMenuItem;
         private System.Windows.Forms.Timer statusTimer;
-        private ToolStripMenuItem toolStripMenuItem1;
-        private ToolStripMenuItem toolStripMenuItem5;
+        private ToolStripMenuItem chipCheckToolStripMenuItem;
+        private ToolStripMenuItem chipCheckEmitToolStripMenuItem;
         private DataGridViewTextBoxColumn summaryDeviceID;
         private DataGridViewTextBoxColumn summaryLastRead;
         private DataGridViewTextBoxColumn summaryCount;
@@ -842,13 +842,13 @@ namespace TimeRecorder
             this.menuStrip1 = new MenuStrip();
             this.menuToolStripMenuItem = new ToolStripMenuItem();
             this.settingsToolStripMenuItem = new ToolStripMenuItem();
-            this.myLapsToolStripMenuItem = new ToolStripMenuItem();
+            this.clocksToolStripMenuItem = new ToolStripMenuItem();
             this.showMyLapsToolStripMenuItem = new ToolStripMenuItem();
             this.ubidiumToolStripMenuItem = new ToolStripMenuItem();
             this.chronoTrackToolStripMenuItem = new ToolStripMenuItem();
             this.emitToolStripMenuItem = new ToolStripMenuItem();
-            this.toolStripMenuItem1 = new ToolStripMenuItem();
-            this.toolStripMenuItem5 = new ToolStripMenuItem();
+            this.chipCheckToolStripMenuItem = new ToolStripMenuItem();
+            this.chipCheckEmitToolStripMenuItem = new ToolStripMenuItem();
             this.tableMain = new TableLayoutPanel();
             this.pnlHeader = new Panel();
             this.lblDeviceID = new Label();
@@ -899,8 +899,8 @@ namespace TimeRecorder
             // 
             this.menuStrip1.Items.AddRange(new ToolStripItem[] {
             this.menuToolStripMenuItem,
-            this.myLapsToolStripMenuItem,
-            this.toolStripMenuItem1});
+            this.clocksToolStripMenuItem,
+            this.chipCheckToolStripMenuItem});
             this.menuStrip1.Location = new Point(0, 0);
             this.menuStrip1.Name = "menuStrip1";
             this.menuStrip1.Size = new Size(1195, 29);
@@ -923,17 +923,17 @@ namespace TimeRecorder
             this.settingsToolStripMenuItem.Text = "Settings";
             this.settingsToolStripMenuItem.Click += new EventHandler(this.settingsToolStripMenuItem_Click);
             // 
-            // myLapsToolStripMenuItem
+            // clocksToolStripMenuItem
             // 
-            this.myLapsToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+            this.clocksToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
             this.showMyLapsToolStripMenuItem,
             this.ubidiumToolStripMenuItem,
             this.chronoTrackToolStripMenuItem,
             this.emitToolStripMenuItem});
-            this.myLapsToolStripMenuItem.Font = new Font("Segoe UI", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.myLapsToolStripMenuItem.Name = "myLapsToolStripMenuItem";
-            this.myLapsToolStripMenuItem.Size = new Size(67, 25);
-            this.myLapsToolStripMenuItem.Text = "Clocks";
+            this.clocksToolStripMenuItem.Font = new Font("Segoe UI", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.clocksToolStripMenuItem.Name = "clocksToolStripMenuItem";
+            this.clocksToolStripMenuItem.Size = new Size(67, 25);
+            this.clocksToolStripMenuItem.Text = "Clocks";
             // 
             // showMyLapsToolStripMenuItem
             // 
@@ -941,7 +941,7 @@ namespace TimeRecorder
             this.showMyLapsToolStripMenuItem.Name = "showMyLapsToolStripMenuItem";
             this.showMyLapsToolStripMenuItem.Size = new Size(168, 26);
             this.showMyLapsToolStripMenuItem.Text = "Mylaps";
-            this.showMyLapsToolStripMenuItem.Click += new EventHandler(this.showToolStripMenuItem_Click);
+            this.showMyLapsToolStripMenuItem.Click += new EventHandler(this.showMyLapsToolStripMenuItem_Click);
             // 
             // ubidiumToolStripMenuItem
             // 
@@ -967,22 +967,22 @@ namespace TimeRecorder
             this.emitToolStripMenuItem.Text = "Emit";
             this.emitToolStripMenuItem.Click += new EventHandler(this.emitToolStripMenuItem_Click);
             // 
-            // toolStripMenuItem1
+            // chipCheckToolStripMenuItem
             // 
-            this.toolStripMenuItem1.DropDownItems.AddRange(new ToolStripItem[] {
-            this.toolStripMenuItem5});
-            this.toolStripMenuItem1.Font = new Font("Segoe UI", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-            this.toolStripMenuItem1.Size = new Size(93, 25);
-            this.toolStripMenuItem1.Text = "Chipcheck";
+            this.chipCheckToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
+            this.chipCheckEmitToolStripMenuItem});
+            this.chipCheckToolStripMenuItem.Font = new Font("Segoe UI", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.chipCheckToolStripMenuItem.Name = "chipCheckToolStripMenuItem";
+            this.chipCheckToolStripMenuItem.Size = new Size(93, 25);
+            this.chipCheckToolStripMenuItem.Text = "Chipcheck";
             // 
-            // toolStripMenuItem5
+            // chipCheckEmitToolStripMenuItem
             // 
-            this.toolStripMenuItem5.CheckOnClick = true;
-            this.toolStripMenuItem5.Name = "toolStripMenuItem5";
-            this.toolStripMenuItem5.Size = new Size(111, 26);
-            this.toolStripMenuItem5.Text = "Emit";
-            this.toolStripMenuItem5.Click += new EventHandler(this.toolStripMenuItem5_Click);
+            this.chipCheckEmitToolStripMenuItem.CheckOnClick = true;
+            this.chipCheckEmitToolStripMenuItem.Name = "chipCheckEmitToolStripMenuItem";
+            this.chipCheckEmitToolStripMenuItem.Size = new Size(111, 26);
+            this.chipCheckEmitToolStripMenuItem.Text = "Emit";
+            this.chipCheckEmitToolStripMenuItem.Click += new EventHandler(this.chipCheckEmitToolStripMenuItem_Click);
             // 
             // tableMain
             // 

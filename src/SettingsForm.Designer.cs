@@ -36,7 +36,7 @@ namespace TimeRecorder
             txtPrimarySMSAddress = new TextBox();
             label1 = new Label();
             btnCancel = new Button();
-            button1 = new Button();
+            btnSave = new Button();
             tabControlSettings.SuspendLayout();
             tabPageSettingsGeneral.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)nmPrimarySMSPort).BeginInit();
@@ -128,24 +128,24 @@ namespace TimeRecorder
             btnCancel.UseVisualStyleBackColor = true;
             btnCancel.Click += btnCancel_Click;
             // 
-            // button1
+            // btnSave
             // 
-            button1.AutoSize = true;
-            button1.Font = new Font("Segoe UI", 14F);
-            button1.Location = new Point(632, 408);
-            button1.Name = "button1";
-            button1.Size = new Size(75, 35);
-            button1.TabIndex = 2;
-            button1.Text = "Save";
-            button1.UseVisualStyleBackColor = true;
-            button1.Click += button1_Click;
+            btnSave.AutoSize = true;
+            btnSave.Font = new Font("Segoe UI", 14F);
+            btnSave.Location = new Point(632, 408);
+            btnSave.Name = "btnSave";
+            btnSave.Size = new Size(75, 35);
+            btnSave.TabIndex = 2;
+            btnSave.Text = "Save";
+            btnSave.UseVisualStyleBackColor = true;
+            btnSave.Click += btnSave_Click;
             // 
             // SettingsForm
             // 
             AutoScaleDimensions = new SizeF(7F, 15F);
             AutoScaleMode = AutoScaleMode.Font;
             ClientSize = new Size(800, 450);
-            Controls.Add(button1);
+            Controls.Add(btnSave);
             Controls.Add(btnCancel);
             Controls.Add(tabControlSettings);
             Name = "SettingsForm";
@@ -167,7 +167,7 @@ namespace TimeRecorder
         private CheckBox chkSettingsUDPEnabled;
         private NumericUpDown nmPrimarySMSPort;
         private Button btnCancel;
-        private Button button1;
+        private Button btnSave;
         private CheckBox chkSettingsSoundBeep;
     }
 }

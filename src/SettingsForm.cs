@@ -15,7 +15,7 @@ namespace TimeRecorder
             chkSettingsSoundBeep.Checked = Properties.Settings.Default.PlaySoundOnNewTransaction;
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void btnSave_Click(object sender, EventArgs e)
         {
             Properties.Settings.Default.PrimarySmsHostname = txtPrimarySMSAddress.Text;
             Properties.Settings.Default.PrimarySmsPort = (int)nmPrimarySMSPort.Value;

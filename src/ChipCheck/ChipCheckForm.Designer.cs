@@ -215,7 +215,7 @@ namespace TimeRecorder.ChipCheck
             this.cbShowAssign.TabIndex = 4;
             this.cbShowAssign.Text = "Show assign";
             this.cbShowAssign.UseVisualStyleBackColor = true;
-            this.cbShowAssign.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.cbShowAssign.CheckedChanged += new System.EventHandler(this.cbShowAssign_CheckedChanged);
             // 
             // lbllocalContestants
             // 

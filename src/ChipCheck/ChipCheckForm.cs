@@ -490,7 +490,7 @@ namespace TimeRecorder.ChipCheck
         /// Any open assign panel is hidden. The next "not found" result shows it again only if the
         /// box is checked.
         /// </summary>
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void cbShowAssign_CheckedChanged(object sender, EventArgs e)
         {
             pnlAssignChip.Visible = false;
         }

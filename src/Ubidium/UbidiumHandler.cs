@@ -180,7 +180,6 @@ namespace TimeRecorder.Ubidium
                     break;
                 }
 
-                var response = statusStream.ResponseStream.Current;
                 lastStatusTime = DateTime.Now;
 
                 ParseDeviceId(statusStream);
