@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -156,6 +157,31 @@ namespace TimeRecorder.Tests
             listener.Stop();
         }
 
+        [Fact]
+        public void StatusClickedFirstReachesTheUnitOfThePortBox()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            using (var form = new EmitForm(transaction => { }))
+            {
+                invoke(form, "btnAdd_Click");
+                var box = ((TableLayoutPanel)field(form, "tableLayoutPanel1")).Controls.OfType<EmitBox>().Single();
+                ((ComboBox)field(box, "cbPort")).Text = $"127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}";
+
+                invoke(box, "btnStatus_Click");
+
+                var accept = listener.AcceptTcpClientAsync();
+                Assert.True(accept.Wait(5000));
+                using (var unit = accept.Result)
+                {
+                    unit.Client.Blocking = true;
+                    unit.GetStream().ReadTimeout = 5000;
+                    Assert.Equal("/ID", new StreamReader(unit.GetStream(), Encoding.ASCII).ReadLine());
+                }
+            }
+            listener.Stop();
+        }
+
         [Theory]
         [InlineData("127.0.0.1", "Address must be in form host:port")]
         [InlineData("127.0.0.1:x", "Port must be an integer")]
@@ -171,5 +197,11 @@ namespace TimeRecorder.Tests
             Assert.Equal(error, local.First().Error);
             Assert.Null(local.Last());
         }
+
+        private static object field(object target, string name) =>
+            target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+
+        private static void invoke(object target, string method) =>
+            target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, new object[] { null, EventArgs.Empty });
     }
 }

@@ -106,11 +106,19 @@ namespace TimeRecorder.Emit
 
         private void btnSetTime_Click(object sender, EventArgs e)
         {
+            if (!applySettings())
+            {
+                return;
+            }
             run(this.setTime);
         }
 
         private void btnSetCode_Click(object sender, EventArgs e)
         {
+            if (!applySettings())
+            {
+                return;
+            }
             if (!int.TryParse(this.txtCode.Text, out var code))
             {
                 this.lblMessage.Text = "The code must be a number";
@@ -121,16 +129,28 @@ namespace TimeRecorder.Emit
 
         private void btnStatus_Click(object sender, EventArgs e)
         {
+            if (!applySettings())
+            {
+                return;
+            }
             run(this.getStatus);
         }
 
         private void btnNewRace_Click(object sender, EventArgs e)
         {
+            if (!applySettings())
+            {
+                return;
+            }
             run(this.newRace);
         }
 
         private void btnSpool_Click(object sender, EventArgs e)
         {
+            if (!applySettings())
+            {
+                return;
+            }
             run(this.spool);
         }
 
