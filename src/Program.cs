@@ -7,7 +7,8 @@ namespace TimeRecorder
     {
         /// <summary>
         /// Loads the stored state (journal folder, TUID counter, ChronoTrack controllers) before
-        /// the main window asks for the device id.
+        /// the main window asks for the device id. The process ends when the main window has closed,
+        /// as Mono would otherwise wait for threads still blocked in a socket call or a retry loop.
         /// </summary>
         [STAThread]
         static void Main()
@@ -18,6 +19,7 @@ namespace TimeRecorder
             SequenceDAO.Instance.Initialize();
             ChronoTrackControllerRegistry.Instance.Initialize();
             Application.Run(new MainForm(new Recorder()));
+            Environment.Exit(0);
         }
     }
 }
